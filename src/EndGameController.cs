@@ -29,16 +29,14 @@ public class EndGameController : MonoBehaviour
         UIManager.HideUiElement("GamePlay", false);
         UIManager.HideUiElement("Pause", false);
 
+        if (PlayerPrefs.GetInt("BestScore") < score)
+            PlayerPrefs.SetInt("BestScore", score);
+
         for (int i = 0; i < scoreEnd.Length; i++)
         {
             scoreEnd[i].text = "Score: " + score + " m";
-            // The best score is written to the labels before it is updated, so they show the
-            // previous best.
             bestScore[i].text = PlayerPrefs.GetInt("BestScore") + " m";
         }
-
-        if (PlayerPrefs.GetInt("BestScore") < score)
-            PlayerPrefs.SetInt("BestScore", score);
     }
 
     private void CheckOpenPause()

@@ -61,8 +61,8 @@ public class UnityAdsManager : MonoBehaviour
         switch (result)
         {
             case ShowResult.Finished:
-                // Assumes a handler is subscribed; with none this throws.
-                onCompleteAd();
+                if (onCompleteAd != null)
+                    onCompleteAd();
                 Debug.Log("The ad was successfully shown.");
                 break;
             case ShowResult.Skipped:
