@@ -176,9 +176,9 @@ public static class Host
     public static void Do(string line)
     {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return;
         var command = string.Join(" ", words);
         float x = 0, y = 0;
-        if (words.Length == 0) return;
         if (command == "state") State();
         else if (words.Length == 2 && words[0] == "wait" && float.TryParse(words[1], out x))
             for (int i = 0; i < Math.Round(x / 0.02f); i++) Engine.Frame();

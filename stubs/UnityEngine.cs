@@ -314,9 +314,12 @@ namespace UnityEngine
                 var own = body.GetComponent<Collider>();
                 var now = colliders.Where(c => c.gameObject != body.gameObject && Gap(own, c) is var g && g.x < 0 && g.y < 0 && g.z < 0).ToHashSet();
                 foreach (var c in now.Except(body.touching).ToList())
+                {
+                    object argument = c.isTrigger ? c : new Collision { contacts = new[] { Contact(own, c) } };
+                    // A body that a message hid handles no further contacts.
                     foreach (var m in body.gameObject.comps.ToList())
-                        if (body.on && c.isTrigger) m.Send("OnTriggerEnter", c);
-                        else if (body.on) m.Send("OnCollisionEnter", new Collision { contacts = new[] { Contact(own, c) } });
+                        if (body.on) m.Send(c.isTrigger ? "OnTriggerEnter" : "OnCollisionEnter", argument);
+                }
                 body.touching = now;
             }
         }
