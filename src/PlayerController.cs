@@ -109,7 +109,7 @@ public class PlayerController : MonoBehaviour
         var position = contact.point;
         Instantiate(explosionPrefab, position, rotation);
 
-        UIManager.GetUiElements("EndGame")[0].transform.GetComponentInChildren<EndGameController>().Crash();
+        UIManager.GetUiElements("EndGame")[0].transform.GetComponentInChildren<EndGameController>(true).Crash();
         // Called on the now inactive plane, so the rigidbody sleeps until the next restart.
         PauseFly();
     }

@@ -151,8 +151,8 @@ namespace UnityEngine
             return default;
         }
 
-        // Searches inactive children too.
-        public T GetComponentInChildren<T>() => gameObject.Tree().SelectMany(g => g.comps).OfType<T>().FirstOrDefault();
+        // Skips inactive objects unless includeInactive is set.
+        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.Tree().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.comps).OfType<T>().FirstOrDefault();
 
         internal Component Copy(GameObject g)
         {
