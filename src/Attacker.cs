@@ -12,9 +12,7 @@ public void Start() {
 	{
 		if (PlayerG != null) {
 			// Distance is taken on the ground plane (z and x), ignoring height.
-			Vector2 t =  new Vector2(PlayerG.position.z,PlayerG.position.x)- new Vector2(transform.position.z,transform.position.x);
-
-			magnitude = t.magnitude;
+			magnitude = (new Vector2(PlayerG.position.z,PlayerG.position.x)- new Vector2(transform.position.z,transform.position.x)).magnitude;
 
 			// Within 6 units Attack is set every frame; nothing here clears it.
 			if (magnitude <= 6f) {

@@ -37,8 +37,7 @@ public class PlaneShopController : MonoBehaviour
     public void ChangePlane(int num)
     {
         // Hides every active selection marker so that only one stays shown.
-        var getElements = UIManager.GetUiElements("PlaneChoosed", "PlaneShop");
-        foreach (UIElement element in getElements)
+        foreach (UIElement element in UIManager.GetUiElements("PlaneChoosed", "PlaneShop"))
             if (element.gameObject.active)
                 element.Hide(true);
 

@@ -105,9 +105,7 @@ public class PlayerController : MonoBehaviour
         gameObject.SetActive(false);
 
         ContactPoint contact = collision.contacts[0];
-        var rotation = Quaternion.FromToRotation(Vector3.up, contact.normal);
-        var position = contact.point;
-        Instantiate(explosionPrefab, position, rotation);
+        Instantiate(explosionPrefab, contact.point, Quaternion.FromToRotation(Vector3.up, contact.normal));
 
         UIManager.GetUiElements("EndGame")[0].transform.GetComponentInChildren<EndGameController>(true).Crash();
         // Called on the now inactive plane, so the rigidbody sleeps until the next restart.
@@ -127,8 +125,7 @@ public class PlayerController : MonoBehaviour
     {
         gameObject.SetActive(true);
         StartFly();
-        Vector3 resPos = new Vector3(0, 5, 0);
-        transform.position = resPos;
+        transform.position = new Vector3(0, 5, 0);
         transform.rotation = Quaternion.Euler(0, 0, 0);
         changeDirection = 0;
         // Toggling kinematic on and off clears any remaining velocity.
@@ -140,8 +137,7 @@ public class PlayerController : MonoBehaviour
     {
         gameObject.SetActive(true);
         // Puts the plane 8 ahead and at height 10, clear of the obstacle it hit.
-        Vector3 resPos = new Vector3(transform.position.x, 10, transform.position.z + 8);
-        transform.position = resPos;
+        transform.position = new Vector3(transform.position.x, 10, transform.position.z + 8);
         transform.rotation = Quaternion.Euler(0, 0, 0);
         changeDirection = 0;
         rb.isKinematic = true;
