@@ -126,7 +126,7 @@ public class PlayerController : MonoBehaviour
         gameObject.SetActive(true);
         StartFly();
         transform.position = new Vector3(0, 5, 0);
-        transform.rotation = Quaternion.Euler(0, 0, 0);
+        transform.rotation = Quaternion.identity;
         changeDirection = 0;
         // Toggling kinematic on and off clears any remaining velocity.
         rb.isKinematic = true;
@@ -138,7 +138,7 @@ public class PlayerController : MonoBehaviour
         gameObject.SetActive(true);
         // Puts the plane 8 ahead and at height 10, clear of the obstacle it hit.
         transform.position = new Vector3(transform.position.x, 10, transform.position.z + 8);
-        transform.rotation = Quaternion.Euler(0, 0, 0);
+        transform.rotation = Quaternion.identity;
         changeDirection = 0;
         rb.isKinematic = true;
         rb.isKinematic = false;
