@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using UnityEngine.Advertisements;
-using System;
 
 /// <summary>
 /// Static wrapper for rewarded video ads; handlers subscribed to onCompleteAd run only when an ad
@@ -52,9 +51,6 @@ public class UnityAdsManager : MonoBehaviour
         }
         return false;
     }
-
-    
-    static Action<ShowResult> br;
 
     private static void HandleShowResult(ShowResult result)
     {
